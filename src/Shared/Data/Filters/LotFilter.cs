@@ -1,0 +1,6 @@
+namespace Shared.Data.Filters;
+
+public class LotFilter
+{
+    public int ProductId { get; set; }
+}

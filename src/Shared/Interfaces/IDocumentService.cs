@@ -1,0 +1,8 @@
+using Shared.Data.Entities;
+
+namespace Shared.Interfaces;
+
+public interface IDocumentService
+{
+    Task<List<Document>> GetAllOfType(int documentTypeId, string[] includes);
+}
