@@ -1,0 +1,7 @@
+using Shared.Data.Entities;
+
+namespace Server.Client.Models;
+
+public class DocumentLineAllocationModel : DocumentLineAllocation
+{
+}
