@@ -201,7 +201,7 @@ public class DocumentLineComponent : ComponentBase
                 __builder3.CloseElement();
                 __builder3.AddMarkupContent(18, "\r\n            ");
                 __builder3.OpenComponent<MudButton>(19);
-                __builder3.AddComponentParameter(20, "onclick", (object)global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, HandleAddDocumentLineAllocationClick));
+                __builder3.AddComponentParameter(20, "OnClick", (object)global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, HandleAddDocumentLineAllocationClick));
                 __builder3.AddComponentParameter(21, "Style", (object)"min-width: 35px; height: 35px");
                 __builder3.AddComponentParameter(22, "Class", (object)"rounded-0");
                 __builder3.AddAttribute(23, "ChildContent", (RenderFragment)((__builder4) =>
@@ -322,7 +322,7 @@ public class DocumentLineComponent : ComponentBase
                     __builder3.AddComponentParameter(73, "Size", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Size>(global::MudBlazor.Size.Small));
                     __builder3.AddComponentParameter(74, "Style", (object)"min-width: 35px; height: 35px");
                     __builder3.AddComponentParameter(75, "Class", (object)"p-1 ml-3 rounded-0");
-                    __builder3.AddComponentParameter(76, "onclick", (object)global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (global::Microsoft.AspNetCore.Components.Web.MouseEventArgs e) => HandleEditDocumentLineAllocationClick(documentLineAllocation)));
+                    __builder3.AddComponentParameter(76, "OnClick", (object)global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (global::Microsoft.AspNetCore.Components.Web.MouseEventArgs e) => HandleEditDocumentLineAllocationClick(documentLineAllocation)));
                     __builder3.AddAttribute(77, "ChildContent", (RenderFragment)((__builder4) =>
                     {
                         __builder4.AddMarkupContent(78, "<i class=\"fa-sharp fa-light fa-pen-to-square\"></i>");
@@ -335,7 +335,7 @@ public class DocumentLineComponent : ComponentBase
                     __builder3.AddComponentParameter(82, "Size", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Size>(global::MudBlazor.Size.Small));
                     __builder3.AddComponentParameter(83, "Style", (object)"min-width: 35px; height: 35px; background-color: #a50d0d");
                     __builder3.AddComponentParameter(84, "Class", (object)"p-1 ml-3 rounded-0");
-                    __builder3.AddComponentParameter(85, "onclick", (object)global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (global::Microsoft.AspNetCore.Components.Web.MouseEventArgs e) =>
+                    __builder3.AddComponentParameter(85, "OnClick", (object)global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (global::Microsoft.AspNetCore.Components.Web.MouseEventArgs e) =>
                     {
                         DeleteDocumentLineAllocation(documentLineAllocation);
                     }));

@@ -4,7 +4,6 @@ using Server.Client.Extensions;
 using Shared.Data.Entities;
 using Shared.Data.Filters;
 using Shared.Data.ValueObjects;
-using Shared.Events.Documents.Requests;
 using Shared.Interfaces;
 
 namespace Server.Client.Dialogs;
