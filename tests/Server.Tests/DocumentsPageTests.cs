@@ -70,12 +70,14 @@ public class DocumentsPageTests : ScanTerminalContext
     public async Task AddMenuOnReceiptsAndAddButtonOnShipmentsOpenANewDocument()
     {
         var rm = RenderDocuments("RM");
-        rm.Find(".mud-fab").Click();
-        Button(rm, "Requisição a Fornecedor").Click();
-        Assert.Equal("http://localhost/scan-terminal/Documents/RM/new?fromRF=true", CurrentUri);
-        rm.Find(".mud-fab").Click();
-        Button(rm, "Novo").Click();
-        Assert.Equal("http://localhost/scan-terminal/Documents/RM/new", CurrentUri);
+        foreach (var (item, uri) in new[] { ("Requisição a Fornecedor", "Documents/RM/new?fromRF=true"), ("Novo", "Documents/RM/new") })
+        {
+            rm.WaitForAssertion(() => Assert.Empty(rm.FindAll(".mud-popover-open")));
+            rm.Find(".mud-fab").Click();
+            rm.WaitForElement(".mud-popover-open");
+            Button(rm, item).Click();
+            rm.WaitForAssertion(() => Assert.Equal("http://localhost/scan-terminal/" + uri, CurrentUri));
+        }
 
         await DisposeComponentsAsync();
         RenderDocuments("EX").Find(".mud-fab").Click();
