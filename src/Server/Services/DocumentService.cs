@@ -17,4 +17,11 @@ public class DocumentService(IDbContextFactory<AppDbContext> dbContextFactory) :
         }
         return await query.ToListAsync();
     }
+
+    public async Task AddAsync(Document document)
+    {
+        await using var db = await dbContextFactory.CreateDbContextAsync();
+        db.Documents.Add(document);
+        await db.SaveChangesAsync();
+    }
 }
