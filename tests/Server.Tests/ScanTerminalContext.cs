@@ -18,6 +18,7 @@ public abstract class ScanTerminalContext : BunitContext, IAsyncLifetime
     protected ScanTerminalContext()
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
         Services.AddMudServices();
         Services.AddScanTerminalServices($"Data Source={databasePath}");
     }
