@@ -100,7 +100,7 @@ public class DocumentLineComponent : ComponentBase
         documentLineAllocation)
     {
         documentLineAllocation.Quantity
-            = DocumentLine.OrderedQuantity;
+            += RemainingQuantity;
         DocumentLine.Quantity = DocumentLine.DocumentLineAllocations
             .Sum(dla => dla.Quantity);
     }

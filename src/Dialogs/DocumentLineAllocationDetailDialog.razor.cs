@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
 using Server.Client.Extensions;
+using Server.Client.Models;
 using Shared.Data.Entities;
 using Shared.Data.Filters;
 using Shared.Data.ValueObjects;
@@ -84,7 +85,7 @@ public partial class DocumentLineAllocationDetailDialog {
             }
         }
 
-        OriginalQuantity = DocumentLine.OrderedQuantity != 0 ? DocumentLine.OrderedQuantity : DocumentLineAllocation.Quantity;
+        OriginalQuantity = DocumentLine.OrderedQuantity != 0 ? DocumentLine.OrderedQuantity - ((DocumentLine as DocumentLineModel)?.Quantity ?? DocumentLineAllocation.Quantity) + DocumentLineAllocation.Quantity : DocumentLineAllocation.Quantity;
 
         StateHasChanged();
     }

@@ -120,6 +120,14 @@ public class DocumentDetailPageTests : ScanTerminalContext
         Pack(cut);
         cut.WaitForAssertion(() => Assert.Contains("Já paletizado", cut.Find(".mud-snackbar").TextContent));
         Assert.Equal("PAL0001", DialogField(cut, "Volume Destino").GetAttribute("value"));
+
+        Press(cut, "+1");
+        Press(cut, "Confirmar");
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".mud-dialog")));
+        OpenAllocation(cut, 0);
+        Press(cut, "99");
+        Press(cut, "Confirmar");
+        cut.WaitForAssertion(() => Assert.Contains("100 / 100", Line(cut, 0)));
     }
 
     [Fact]
