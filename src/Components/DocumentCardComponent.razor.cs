@@ -20,8 +20,8 @@ public class DocumentCardComponent : ComponentBase
     {
         __builder.AddMarkupContent(0, "<style>\r\n    .mud-paper {\r\n        background: #374151;\r\n        color: #e5e7eb;\r\n    }\r\n\r\n    .mud-card-content {\r\n        padding: 10px;\r\n        font-size: 1rem;\r\n    }\r\n\r\n</style>\r\n\r\n");
         __builder.OpenComponent<MudCard>(1);
-        __builder.AddMultipleAttributes(2, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<IEnumerable<KeyValuePair<string, object>>>(AdditionalAttributes));
-        __builder.AddComponentParameter(3, "Elevation", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(0));
+        __builder.AddMultipleAttributes(2, AdditionalAttributes);
+        __builder.AddComponentParameter(3, "Elevation", 0);
         __builder.AddAttribute(4, "ChildContent", (RenderFragment)((__builder2) =>
         {
             __builder2.OpenComponent<MudCardContent>(5);
@@ -38,8 +38,8 @@ public class DocumentCardComponent : ComponentBase
                 __builder3.CloseComponent();
                 __builder3.AddMarkupContent(12, "\r\n            ");
                 __builder3.OpenComponent<MudChip<string>>(13);
-                __builder3.AddComponentParameter(14, "Size", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<global::MudBlazor.Size>>(new global::System.Nullable<global::MudBlazor.Size>(global::MudBlazor.Size.Small)));
-                __builder3.AddComponentParameter(15, "Style", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>("height: 20px; margin:0; background-color: " + Document.DocumentStatus?.Color + "; color: white"));
+                __builder3.AddComponentParameter(14, "Size", Size.Small);
+                __builder3.AddComponentParameter(15, "Style", "height: 20px; margin:0; background-color: " + Document.DocumentStatus?.Color + "; color: white");
                 __builder3.AddAttribute(16, "ChildContent", (RenderFragment)((__builder4) =>
                 {
                     __builder4.AddContent(17, Document.DocumentStatus?.Description);
