@@ -74,7 +74,7 @@ public class DocumentLineComponent : ComponentBase
     {
         get
         {
-            if (DocumentLine.OrderedQuantity == (Double)0)
+            if (DocumentLine.OrderedQuantity == 0)
             {
                 return "black";
             }
@@ -174,13 +174,13 @@ public class DocumentLineComponent : ComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<MudCard>(0);
-        __builder.AddMultipleAttributes(1, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<IEnumerable<KeyValuePair<string, object>>>(AdditionalAttributes));
-        __builder.AddComponentParameter(2, "Class", (object)"mb-1 rounded-0");
-        __builder.AddComponentParameter(3, "Style", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(IsSelected ? "border: 2px solid gray" : ""));
+        __builder.AddMultipleAttributes(1, AdditionalAttributes);
+        __builder.AddComponentParameter(2, "Class", "mb-1 rounded-0");
+        __builder.AddComponentParameter(3, "Style", IsSelected ? "border: 2px solid gray" : "");
         __builder.AddAttribute(4, "ChildContent", (RenderFragment)((__builder2) =>
         {
             __builder2.OpenComponent<MudCardContent>(5);
-            __builder2.AddComponentParameter(6, "Style", (object)"padding: 5px");
+            __builder2.AddComponentParameter(6, "Style", "padding: 5px");
             __builder2.AddAttribute(7, "ChildContent", (RenderFragment)((__builder3) =>
             {
                 __builder3.OpenElement(8, "div");
@@ -201,9 +201,9 @@ public class DocumentLineComponent : ComponentBase
                 __builder3.CloseElement();
                 __builder3.AddMarkupContent(18, "\r\n            ");
                 __builder3.OpenComponent<MudButton>(19);
-                __builder3.AddComponentParameter(20, "OnClick", (object)global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, HandleAddDocumentLineAllocationClick));
-                __builder3.AddComponentParameter(21, "Style", (object)"min-width: 35px; height: 35px");
-                __builder3.AddComponentParameter(22, "Class", (object)"rounded-0");
+                __builder3.AddComponentParameter(20, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, HandleAddDocumentLineAllocationClick));
+                __builder3.AddComponentParameter(21, "Style", "min-width: 35px; height: 35px");
+                __builder3.AddComponentParameter(22, "Class", "rounded-0");
                 __builder3.AddAttribute(23, "ChildContent", (RenderFragment)((__builder4) =>
                 {
                     __builder4.AddMarkupContent(24, "<i class=\"fa-sharp fa-light fa-plus\"></i>");
@@ -318,11 +318,11 @@ public class DocumentLineComponent : ComponentBase
                     __builder3.OpenElement(69, "div");
                     __builder3.AddAttribute(70, "class", "d-flex");
                     __builder3.OpenComponent<MudButton>(71);
-                    __builder3.AddComponentParameter(72, "Variant", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Variant>(global::MudBlazor.Variant.Filled));
-                    __builder3.AddComponentParameter(73, "Size", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Size>(global::MudBlazor.Size.Small));
-                    __builder3.AddComponentParameter(74, "Style", (object)"min-width: 35px; height: 35px");
-                    __builder3.AddComponentParameter(75, "Class", (object)"p-1 ml-3 rounded-0");
-                    __builder3.AddComponentParameter(76, "OnClick", (object)global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (global::Microsoft.AspNetCore.Components.Web.MouseEventArgs e) => HandleEditDocumentLineAllocationClick(documentLineAllocation)));
+                    __builder3.AddComponentParameter(72, "Variant", Variant.Filled);
+                    __builder3.AddComponentParameter(73, "Size", Size.Small);
+                    __builder3.AddComponentParameter(74, "Style", "min-width: 35px; height: 35px");
+                    __builder3.AddComponentParameter(75, "Class", "p-1 ml-3 rounded-0");
+                    __builder3.AddComponentParameter(76, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, (MouseEventArgs e) => HandleEditDocumentLineAllocationClick(documentLineAllocation)));
                     __builder3.AddAttribute(77, "ChildContent", (RenderFragment)((__builder4) =>
                     {
                         __builder4.AddMarkupContent(78, "<i class=\"fa-sharp fa-light fa-pen-to-square\"></i>");
@@ -331,11 +331,11 @@ public class DocumentLineComponent : ComponentBase
                     __builder3.CloseComponent();
                     __builder3.AddMarkupContent(79, "\r\n\r\n                        ");
                     __builder3.OpenComponent<MudButton>(80);
-                    __builder3.AddComponentParameter(81, "Variant", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Variant>(global::MudBlazor.Variant.Filled));
-                    __builder3.AddComponentParameter(82, "Size", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Size>(global::MudBlazor.Size.Small));
-                    __builder3.AddComponentParameter(83, "Style", (object)"min-width: 35px; height: 35px; background-color: #a50d0d");
-                    __builder3.AddComponentParameter(84, "Class", (object)"p-1 ml-3 rounded-0");
-                    __builder3.AddComponentParameter(85, "OnClick", (object)global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (global::Microsoft.AspNetCore.Components.Web.MouseEventArgs e) =>
+                    __builder3.AddComponentParameter(81, "Variant", Variant.Filled);
+                    __builder3.AddComponentParameter(82, "Size", Size.Small);
+                    __builder3.AddComponentParameter(83, "Style", "min-width: 35px; height: 35px; background-color: #a50d0d");
+                    __builder3.AddComponentParameter(84, "Class", "p-1 ml-3 rounded-0");
+                    __builder3.AddComponentParameter(85, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, (MouseEventArgs e) =>
                     {
                         DeleteDocumentLineAllocation(documentLineAllocation);
                     }));
